@@ -21,7 +21,7 @@ namespace FenneRel.Xrm.Workflow.Utilities.Example {
         /// <summary>Runs the activity on the record with the input value and returns its outputs by name.</summary>
         public static IDictionary<string, object> Run(CodeActivity activity, string inputName, string value, Guid recordId) {
             var context = DispatchProxy.Create<IWorkflowContext, RecordContext>();
-            ((RecordContext)(object)context).Id = recordId;
+            ((RecordContext)context).Id = recordId;
             var invoker = new WorkflowInvoker(activity);
             invoker.Extensions.Add(context);
             return invoker.Invoke(new Dictionary<string, object> { [inputName] = value });
